@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+namespace ThermoFisher.UXLibrary.Themes.Tests
+{
+	public class ThemeTests
+	{
+		private static readonly Theme ChildA = new Theme( "A", "a.dll", "/a;component/a.xaml" );
+		private static readonly Theme ChildB = new Theme( "B", "b.dll", "/b;component/b.xaml" );
+
+		[Fact]
+		public void DefineTheme()
+		{
+			var children = new List<Theme> { ChildA, ChildB };
+			var fromSequence = new Theme( "Dark", "dark.dll", "/dark;component/dark.xaml", children );
+			var fromParams = new Theme( "Dark", "dark.dll", "/dark;component/dark.xaml", ChildA, ChildB );
+
+			Assert.Equal( fromSequence, fromParams );
+			Assert.False( fromSequence.ResourceDictionaryUri.IsAbsoluteUri );
+			Assert.Equal( "/dark;component/dark.xaml", fromSequence.ResourceDictionaryUri.OriginalString );
+
+			children.Add( ChildA );
+			Assert.Equal( new[] { ChildA, ChildB }, fromSequence.MergedThemes );
+		}
+
+		[Fact]
+		public void CompareThemesByValue()
+		{
+			var theme = new Theme( "Dark", "dark.dll", "/dark;component/dark.xaml", ChildA, ChildB );
+			var reordered = new Theme( "Dark", "dark.dll", "/dark;component/dark.xaml", ChildB, ChildA );
+
+			Assert.True( theme == reordered );
+			Assert.Equal( theme.GetHashCode(), reordered.GetHashCode() );
+			Assert.NotEqual( theme, new Theme( "Dark", "dark.dll", "/dark;component/dark.xaml", ChildA ) );
+			Assert.NotEqual( theme, new Theme( "Dark", "other.dll", "/dark;component/dark.xaml", ChildA, ChildB ) );
+			Assert.True( theme != null && null != theme );
+			Assert.False( theme == null || null == theme );
+		}
+
+		[Fact]
+		public void BuiltInThemes()
+		{
+			Assert.Equal( "Standard", Themes.Standard.Name );
+			Assert.Equal( "ThermoFisher.UXLibrary.Controls.Infragistics.dll", Themes.Standard.AssemblyPath );
+			Assert.Equal( "/ThermoFisher.UXLibrary.Controls.Infragistics;component/LibDictionary.xaml", Themes.Standard.ResourceDictionaryUri.OriginalString );
+			Assert.Equal( "Basic", Themes.Basic.Name );
+			Assert.Equal( "ThermoFisher.UXLibrary.Controls.dll", Themes.Basic.AssemblyPath );
+			Assert.Equal( "/ThermoFisher.UXLibrary.Controls;component/ControlLibDictionary.xaml", Themes.Basic.ResourceDictionaryUri.OriginalString );
+		}
+	}
+}
