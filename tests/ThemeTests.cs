@@ -39,6 +39,23 @@ namespace ThermoFisher.UXLibrary.Themes.Tests
 		}
 
 		[Fact]
+		public void ArgumentGuardsRejectInvalidArguments()
+		{
+			var empty = Assert.Throws<ArgumentException>( () => new Theme( "", "a.dll", "/a;component/a.xaml" ) );
+			Assert.StartsWith( "Argument name is an empty string.", empty.Message );
+			Assert.Equal( "name", empty.ParamName );
+
+			Assert.Throws<ArgumentNullException>( () => new Theme( null, "a.dll", "/a;component/a.xaml" ) );
+			Assert.Throws<ArgumentNullException>( () => new Theme( "A", (Uri)null ) );
+			Assert.Throws<ArgumentNullException>( () => new Theme( "Group", (IEnumerable<Theme>)null ) );
+
+			var nullChild = Assert.Throws<ArgumentException>( () => new Theme( "Group", new[] { ChildA, null } ) );
+			Assert.StartsWith( "Element is null.", nullChild.Message );
+
+			Assert.Throws<UriFormatException>( () => new Theme( "A", "a.dll", "http://example.com/a.xaml" ) );
+		}
+
+		[Fact]
 		public void BuiltInThemes()
 		{
 			Assert.Equal( "Standard", Themes.Standard.Name );
