@@ -71,9 +71,8 @@ namespace ThermoFisher.UXLibrary.Themes
 			if (ReferenceEquals( null, other )) return false;
 			if (ReferenceEquals( this, other )) return true;
 			if (other.Name != Name || other.AssemblyPath != AssemblyPath || other.ResourceDictionaryUri != ResourceDictionaryUri || other.MergedThemes.Count != MergedThemes.Count) return false;
-			// Merged themes are compared as a set, ignoring order; with duplicates, {A, A} equals
-			// {A, B} when the counts match and every left item has a match.
-			if (MergedThemes.Any( t => !other.MergedThemes.Any( ot => ot != null && ot.Equals( t ) ) )) return false;
+			// Merged themes are compared ignoring order: each one must occur as often on both sides.
+			if (MergedThemes.Any( t => MergedThemes.Count( mt => mt == t ) != other.MergedThemes.Count( ot => ot == t ) )) return false;
 			return true;
 		}
 

@@ -34,6 +34,7 @@ namespace ThermoFisher.UXLibrary.Themes.Tests
 			Assert.Equal( theme.GetHashCode(), reordered.GetHashCode() );
 			Assert.NotEqual( theme, new Theme( "Dark", "dark.dll", "/dark;component/dark.xaml", ChildA ) );
 			Assert.NotEqual( theme, new Theme( "Dark", "other.dll", "/dark;component/dark.xaml", ChildA, ChildB ) );
+			Assert.False( new Theme( "Dark", "dark.dll", "/dark;component/dark.xaml", ChildA, ChildA ) == theme );
 			Assert.True( theme != null && null != theme );
 			Assert.False( theme == null || null == theme );
 		}
