@@ -182,7 +182,7 @@ namespace ThermoFisher.UXLibrary.Themes
 					var directoryPath = Path.GetDirectoryName( entryAssemblyLocation.LocalPath );
 					if (!String.IsNullOrEmpty( directoryPath ))
 					{
-						var directoryLocation = new Uri( directoryPath, UriKind.Absolute );
+						var directoryLocation = new Uri( directoryPath + Path.DirectorySeparatorChar, UriKind.Absolute );
 						Uri.TryCreate( directoryLocation, new Uri( location, UriKind.Relative ), out result );
 					}
 				}
