@@ -176,7 +176,7 @@ namespace ThermoFisher.UXLibrary.Themes
 			Uri result;
 			if (!Uri.TryCreate( location, UriKind.Absolute, out result ))
 			{
-				var entryAssemblyLocation = new Uri( Assembly.GetEntryAssembly().Location );
+				var entryAssemblyLocation = new Uri( Assembly.GetEntryAssembly()?.Location ?? AppDomain.CurrentDomain.BaseDirectory );
 				if (entryAssemblyLocation.IsFile)
 				{
 					var directoryPath = Path.GetDirectoryName( entryAssemblyLocation.LocalPath );
@@ -206,9 +206,9 @@ namespace ThermoFisher.UXLibrary.Themes
 			Requires.NotNullOrEmpty( assemblyPath, "assemblyPath" );
 			var normalized = NormalizeAssemblyLocation( assemblyPath );
 			var assemblies = AppDomain.CurrentDomain.GetAssemblies();
-			// Every loaded assembly's CodeBase is normalized for comparison; an absolute CodeBase
-			// never throws here.
-			var result = assemblies.FirstOrDefault( a => NormalizeAssemblyLocation( a.CodeBase ) == normalized );
+			// Every loaded assembly's CodeBase is normalized for comparison; dynamic assemblies
+			// have no CodeBase (it throws) and are skipped.
+			var result = assemblies.FirstOrDefault( a => !a.IsDynamic && NormalizeAssemblyLocation( a.CodeBase ) == normalized );
 			
 			if (result == null)
 			{
@@ -219,10 +219,11 @@ namespace ThermoFisher.UXLibrary.Themes
 				catch (Exception)
 				{
 					// The first load uses the path against the current directory; the retry
-					// combines it with the executable's directory.
+					// combines it with the executable's directory (the application's base folder
+					// when there is no entry assembly, as in a designer or test host).
 					try
 					{
-						var entryAssemblyLocation = new Uri( Assembly.GetEntryAssembly().Location );
+						var entryAssemblyLocation = new Uri( Assembly.GetEntryAssembly()?.Location ?? AppDomain.CurrentDomain.BaseDirectory );
 						var exeDirectory = Path.GetDirectoryName( entryAssemblyLocation.LocalPath ) ?? string.Empty;
 						assemblyPath = Path.Combine( exeDirectory, assemblyPath );
 						result = LoadAssembly( assemblyPath );
