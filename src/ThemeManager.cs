@@ -197,8 +197,7 @@ namespace ThermoFisher.UXLibrary.Themes
 		private static Assembly LoadAssembly( string assemblyPath )
 		{
 			var assemblyName = AssemblyName.GetAssemblyName( assemblyPath );
-			var result = AppDomain.CurrentDomain.Load( assemblyName );
-			return result;
+			return AppDomain.CurrentDomain.Load( assemblyName );
 		}
 
 		protected static Assembly EnsureAssemblyIsLoaded( string assemblyPath )
